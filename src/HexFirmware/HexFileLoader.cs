@@ -211,8 +211,8 @@ namespace HexFirmware
         {
             int n;
             string str = "";
-            // Counts how many times the fill pattern is appended for the gap; more than 512 is
-            // taken as an address conflict and nothing is added.
+            // Counts the bytes of 0xFF fill for the gap; more than 512 is taken as an address
+            // conflict and nothing is added.
             n = (((toAddr - fromAddr) * step * 2 - currentLength) / 2);
 
             if (n > 512)//结束点地址冲突
@@ -222,7 +222,7 @@ namespace HexFirmware
             }
             while ((n--) > 0)
             {
-                str += "FF1234567890DCFE";
+                str += "FF";
             }
             return str;
         }

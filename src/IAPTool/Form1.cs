@@ -430,12 +430,12 @@ namespace IAPTool {
         }
 
         private void English1_Click(object a, EventArgs b) {
-            LocalizationHelper.SetLanguage(EnmLanguage.zh_CN);
+            LocalizationHelper.SetLanguage(EnmLanguage.En);
             LocalizationHelper.ApplyResources(this, typeof(Form1));
         }
 
         private void simple1_Click(object a, EventArgs b) {
-            LocalizationHelper.SetLanguage(EnmLanguage.En);
+            LocalizationHelper.SetLanguage(EnmLanguage.zh_CN);
             LocalizationHelper.ApplyResources(this, typeof(Form1));
         }
 

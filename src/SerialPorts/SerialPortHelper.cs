@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.IO.Ports;
+using System.Reflection;
+using System.Threading;
 
 namespace SerialPorts {
 	internal class SerialPortHelper {
@@ -38,6 +40,10 @@ namespace SerialPorts {
 			try {
 				if( !port.IsOpen ) {
 					port.Open();
+					// Mono never raises DataReceived on Linux, so a thread raises it there.
+					if( Type.GetType( "Mono.Runtime" ) != null ) {
+						new Thread( () => RaiseDataReceived( port ) ) { IsBackground = true }.Start();
+					}
 				}
 
 				return true;
@@ -47,6 +53,29 @@ namespace SerialPorts {
 				// closes.
 				IAPTool.Mymessabox.appears( Localization.LocalizationHelper.Translate( "打开串口" ) + "失败" );
 				return false;
+			}
+		}
+
+		/// <summary>
+		/// Raises the port's own DataReceived whenever bytes wait, while the port stays open.
+		/// </summary>
+		private static void RaiseDataReceived( SerialPort port ) {
+			MethodInfo raise = typeof( SerialPort ).GetMethod( "OnDataReceived", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof( SerialDataReceivedEventArgs ) }, null );
+			object args = Activator.CreateInstance( typeof( SerialDataReceivedEventArgs ), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { SerialData.Chars }, null );
+			while( port.IsOpen ) {
+				int waiting;
+				try {
+					waiting = port.BytesToRead;
+				}
+				catch( InvalidOperationException ) {
+					return; // closed meanwhile
+				}
+				if( waiting > 0 ) {
+					raise.Invoke( port, new[] { args } );
+				}
+				else {
+					Thread.Sleep( 10 );
+				}
 			}
 		}
 

@@ -1,0 +1,6 @@
+// Stand-in for the CCWin skin library's control state.
+namespace CCWin.SkinClass {
+    public enum ControlState {
+        Normal
+    }
+}
