@@ -177,9 +177,10 @@ namespace txLwT41Vje9wNNeOkQq {
             Send(hexFile.packets[packetIndex]);
         }
 
+        /// <summary>Prints before the stage changes, so the log is whole once the window sees the end.</summary>
         private void Finish() {
-            stage = Command.enm_Finish;
             Print("完成");
+            stage = Command.enm_Finish;
         }
 
         private void Send(byte[] frame) {
