@@ -77,7 +77,8 @@ namespace Localization {
 				text = (String)form.Invoke( new Func<string, Form, string>( ( x, y ) => Translate( x, y ) ), key, form );
 			}
 			else {
-				text = resourceManager.GetString( key );
+				// In the window's language: an Invoke runs in the calling thread's culture.
+				text = resourceManager.GetString( key, new CultureInfo( cultureNames[ (int)currentLanguage ] ) );
 			}
 
 			// A missing or empty resource falls back to the key, for example Translate("完成")

@@ -14,6 +14,8 @@ namespace IAPTool.Tests {
                 using (var device = StartDevice("image=" + image)) {
                     Get<ComboBox>(form, "Com_Bf").SelectedItem = Port;
                     Get<Button>(form, "OnConnect").PerformClick();
+                    // The session's thread speaks the window's language, also after a switch.
+                    Get<ToolStripMenuItem>(form, "English1").PerformClick();
                     Get<TextBox>(form, "textBoxFilePath").Text = HexFileLoaderTests.Sample;
                     Get<Button>(form, "btnRefresh").PerformClick();
                     Assert.False(Get<Button>(form, "btnRefresh").Enabled);
@@ -23,7 +25,7 @@ namespace IAPTool.Tests {
                     device.Kill();
                 }
                 string log = Get<TextBox>(form, "txtBoxInfo").Text;
-                string[] stages = { "当前设备信息", "擦除中", "写入中", "校验中", "设备重启中", "完成" };
+                string[] stages = { "Device information", "Erasing", "Writing", "Verifying", "Restarting", "Done" };
                 Assert.Equal(stages, stages.OrderBy(stage => log.IndexOf(stage)).Where(stage => log.Contains(stage)));
                 Assert.Equal(100, Get<ProgressBar>(form, "SourceCode").Value);
             });
