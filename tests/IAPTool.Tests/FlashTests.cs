@@ -12,13 +12,10 @@ namespace IAPTool.Tests {
             File.Delete(image);
             WithWindow("zh-CN", form => {
                 using (var device = StartDevice("image=" + image)) {
-                    Get<ComboBox>(form, "Com_Bf").SelectedItem = Port;
                     Get<Button>(form, "OnConnect").PerformClick();
                     // The session's thread speaks the window's language, also after a switch.
                     Get<ToolStripMenuItem>(form, "English1").PerformClick();
-                    Get<TextBox>(form, "textBoxFilePath").Text = HexFileLoaderTests.Sample;
-                    Get<Button>(form, "btnRefresh").PerformClick();
-                    Assert.False(Get<Button>(form, "btnRefresh").Enabled);
+                    Flash(form);
                     Pump(() => !Get<Timer>(form, "timer1").Enabled);
                     Assert.True(Get<Button>(form, "btnRefresh").Enabled);
                     Get<Button>(form, "OnConnect").PerformClick();
@@ -31,6 +28,32 @@ namespace IAPTool.Tests {
             });
             Assert.Equal(Blocks(HexFileLoaderTests.Sample).Select(block => block.Key.ToString("X8") + " " + string.Concat(block.Value.Select(b => b.ToString("X2")))),
                 File.ReadAllLines(image));
+        }
+
+        [Fact]
+        public void TheLogMenuStopsARunAndEnablesTheInputs() {
+            WithWindow("zh-CN", form => {
+                using (var device = StartDevice("stall=1", "image=/dev/null")) {
+                    Get<Button>(form, "OnConnect").PerformClick();
+                    Flash(form);
+                    TextBox log = Get<TextBox>(form, "txtBoxInfo");
+                    Pump(() => log.Text.Contains("写入中"));
+                    Get<ToolStripMenuItem>(form, "tmiCopy").PerformClick();
+                    Assert.False(Get<Timer>(form, "timer1").Enabled);
+                    Assert.True(Get<Button>(form, "btnRefresh").Enabled && Get<TextBox>(form, "textBoxFilePath").Enabled && Get<ComboBox>(form, "DevicesType").Enabled);
+                    Assert.False(Get<ToolStripMenuItem>(form, "tmiCopy").Enabled);
+                    Assert.EndsWith("已停止升级", log.Text.TrimEnd());
+                    Get<Button>(form, "OnConnect").PerformClick();
+                    device.Kill();
+                }
+            });
+        }
+
+        /// <summary>Picks the sample firmware and presses Flash, as the user does once connected.</summary>
+        private static void Flash(Form1 form) {
+            Get<TextBox>(form, "textBoxFilePath").Text = HexFileLoaderTests.Sample;
+            Get<Button>(form, "btnRefresh").PerformClick();
+            Assert.False(Get<Button>(form, "btnRefresh").Enabled);
         }
     }
 }

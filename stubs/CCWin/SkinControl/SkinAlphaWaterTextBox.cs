@@ -4,6 +4,12 @@ using System.Windows.Forms;
 
 namespace CCWin.SkinControl {
     public class SkinAlphaWaterTextBox : TextBox {
+        public SkinAlphaWaterTextBox() {
+            // As on Windows, the ContextMenuStrip the form sets shows on a right click: Mono's text
+            // box has a menu of its own that would come first.
+            ContextMenu = null;
+        }
+
         public int BackAlpha { get; set; }
 
         public Color WaterColor { get; set; }
