@@ -1,10 +1,10 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using HexFirmware;
+using Localization;
 using Xunit;
 using txLwT41Vje9wNNeOkQq;
 
@@ -25,7 +25,7 @@ namespace IAPTool.Tests {
         private ProgrammingSession session;
 
         public ProgrammingSessionTests() {
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo("zh-CN");
+            LocalizationHelper.SetLanguage(EnmLanguage.zh_CN);
             Form1.MainForm = null;
             Form1.SetInfoText = text => log.Append(text);
             Assert.True(hex.LoadFile(HexFileLoaderTests.Sample, HexFileLoaderTests.Spec));
