@@ -394,17 +394,13 @@ namespace IAPTool {
                         txtBoxInfo.AppendText(text);
                     }
                     else {
-                        // Removal is by text match, so progressText must always equal exactly what
-                        // was appended.
-                        txtBoxInfo.Text = txtBoxInfo.Text.Replace(progressText, "");
-                        progressText = "";
+                        RemoveProgressText();
                     }
                 }
             }
             else {
                 if (progressText != "") {
-                    txtBoxInfo.Text = txtBoxInfo.Text.Replace(progressText, "");
-                    progressText = "";
+                    RemoveProgressText();
                 }
             }
             // Recorded on every tick so a marker is appended only when the packet index has
@@ -416,10 +412,18 @@ namespace IAPTool {
             StopTimers();
             EnableControls();
             if (progressText != "") {
-                txtBoxInfo.Text = txtBoxInfo.Text.Replace(progressText, "");
-                progressText = "";
+                RemoveProgressText();
             }
             txtBoxInfo.Text += LocalizationHelper.Translate("UpdateFirm", null) + Environment.NewLine;
+        }
+
+        /// <summary>
+        /// Takes the appended markers out of the log: progressText must equal exactly what was
+        /// appended, and only its last occurrence is removed, so the same digits elsewhere stay.
+        /// </summary>
+        private void RemoveProgressText() {
+            txtBoxInfo.Text = txtBoxInfo.Text.Remove(txtBoxInfo.Text.LastIndexOf(progressText, StringComparison.Ordinal), progressText.Length);
+            progressText = "";
         }
         #endregion
 

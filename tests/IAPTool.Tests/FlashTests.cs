@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -32,26 +33,31 @@ namespace IAPTool.Tests {
 
         [Fact]
         public void TheLogMenuStopsARunAndEnablesTheInputs() {
+            // Without the sample's record at 3E8080, packet 1 starts with a gap: its byte 20 is FF,
+            // so its progress marker reads "10", the digits that start the header's "1024".
+            string firmware = Path.ChangeExtension(Path.GetTempFileName(), ".tui");
+            File.WriteAllText(firmware, File.ReadAllText(HexFileLoaderTests.Sample).Replace(":108080007F5C7C2999FDAFE593253CD654AF4DFA32\r\n", ""));
             WithWindow("zh-CN", form => {
                 using (var device = StartDevice("stall=1", "image=/dev/null")) {
                     Get<Button>(form, "OnConnect").PerformClick();
-                    Flash(form);
+                    Flash(form, firmware);
                     TextBox log = Get<TextBox>(form, "txtBoxInfo");
-                    Pump(() => log.Text.Contains("写入中"));
+                    Pump(() => log.Text.EndsWith("写入中..." + Environment.NewLine + "10"));
                     Get<ToolStripMenuItem>(form, "tmiCopy").PerformClick();
                     Assert.False(Get<Timer>(form, "timer1").Enabled);
                     Assert.True(Get<Button>(form, "btnRefresh").Enabled && Get<TextBox>(form, "textBoxFilePath").Enabled && Get<ComboBox>(form, "DevicesType").Enabled);
                     Assert.False(Get<ToolStripMenuItem>(form, "tmiCopy").Enabled);
-                    Assert.EndsWith("已停止升级", log.Text.TrimEnd());
+                    Assert.EndsWith("写入中..." + Environment.NewLine + "已停止升级", log.Text.TrimEnd());
+                    Assert.Contains(" 1024*4  Sending Rule 1", log.Text);
                     Get<Button>(form, "OnConnect").PerformClick();
                     device.Kill();
                 }
             });
         }
 
-        /// <summary>Picks the sample firmware and presses Flash, as the user does once connected.</summary>
-        private static void Flash(Form1 form) {
-            Get<TextBox>(form, "textBoxFilePath").Text = HexFileLoaderTests.Sample;
+        /// <summary>Picks the firmware, the sample unless another is given, and presses Flash, as the user does once connected.</summary>
+        private static void Flash(Form1 form, string firmware = null) {
+            Get<TextBox>(form, "textBoxFilePath").Text = firmware ?? HexFileLoaderTests.Sample;
             Get<Button>(form, "btnRefresh").PerformClick();
             Assert.False(Get<Button>(form, "btnRefresh").Enabled);
         }
