@@ -156,7 +156,7 @@ namespace HexFirmware
                                 {                                  
                                     AddPacket(temp.Substring(0, 512), options.Rounds == 2 ? (nextaddr & ~0x7F) : (nextaddr & ~0xFF), options);
                                     temp = temp.Remove(0, 512);
-                                    StartAddr += 0x80;
+                                    StartAddr += (3-options.Rounds)*128;
                                 }
                             }
                         }
@@ -177,7 +177,7 @@ namespace HexFirmware
                             {
                                 AddPacket(temp.Substring(0, 512), options.Rounds == 2 ? (nextaddr & ~0x7F) : (nextaddr & ~0xFF), options);
                                 temp = temp.Remove(0, 512);
-                                StartAddr += 0x80;
+                                StartAddr += (3-options.Rounds)*128;
                             }
                         }
                     }

@@ -84,10 +84,10 @@ namespace IAPTool.Tests {
         }
 
         /// <summary>
-        /// What a device holds after a file is written: each 128-word block that the file's data
-        /// records touch, the words the file leaves out filled with FF.
+        /// What a device holds after a file is written: each 256-byte block that the file's data
+        /// records touch, at rounds bytes an address, the bytes the file leaves out filled with FF.
         /// </summary>
-        public static SortedDictionary<int, byte[]> Blocks(string file) {
+        public static SortedDictionary<int, byte[]> Blocks(string file, int rounds = 2) {
             SortedDictionary<int, byte[]> blocks = new SortedDictionary<int, byte[]>();
             int upper = 0;
             foreach (string record in File.ReadAllText(file).Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries)) {
@@ -96,12 +96,12 @@ namespace IAPTool.Tests {
                 if (bytes[3] == 0x1C) {
                     upper = (bytes[4] << 8 | bytes[5]) << 16;
                 }
-                for (int word = 0; bytes[3] == 0 && word < bytes[0] / 2; word++) {
-                    int block = (address + word) & ~0x7F;
+                for (int unit = 0; bytes[3] == 0 && unit < bytes[0] / rounds; unit++) {
+                    int block = (address + unit) & ~(256 / rounds - 1);
                     if (!blocks.ContainsKey(block)) {
                         blocks[block] = Enumerable.Repeat((byte)0xFF, 256).ToArray();
                     }
-                    Array.Copy(bytes, 4 + word * 2, blocks[block], (address + word - block) * 2, 2);
+                    Array.Copy(bytes, 4 + unit * rounds, blocks[block], (address + unit - block) * rounds, rounds);
                 }
             }
             return blocks;
