@@ -274,6 +274,11 @@ namespace IAPTool {
             baudRate = int.Parse(Commd_Domain.Text);
             txtBoxInfo.Clear();
             progressText = "";
+            // The ID is one byte of every frame, so only 0 to 255 can reach a device.
+            if (deviceId > byte.MaxValue) {
+                txtBoxInfo.Text += LocalizationHelper.Translate("设备ID错误", null) + Environment.NewLine;
+                return;
+            }
             hexFile = new HexFileLoader();
             // Firmware is parsed against the spec of the selected device type. The session and
             // timers start only if parsing succeeds.

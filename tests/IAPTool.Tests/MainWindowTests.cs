@@ -79,6 +79,14 @@ namespace IAPTool.Tests {
                 id.Text = "7";
                 Raise(id, "OnLeave", EventArgs.Empty);
                 Assert.Equal("007", id.Text);
+                // Three digits past one byte are refused when Flash is pressed, and no run starts.
+                id.Text = "300";
+                Get<Button>(form, "OnConnect").PerformClick();
+                Get<TextBox>(form, "textBoxFilePath").Text = HexFileLoaderTests.Sample;
+                Get<Button>(form, "btnRefresh").PerformClick();
+                Assert.Equal("设备ID错误 (0-255)", Get<TextBox>(form, "txtBoxInfo").Text.Trim());
+                Assert.True(Get<Button>(form, "btnRefresh").Enabled);
+                Get<Button>(form, "OnConnect").PerformClick();
             });
         }
 
