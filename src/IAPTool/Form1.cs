@@ -520,10 +520,11 @@ namespace IAPTool {
                 // answers.
                 return (DialogResult)base.Invoke(ShowAsk);
             }
-            Form form = new Form_Ask();
-            form.TopMost = true;
-            form.ShowDialog(this);
-            return form.DialogResult;
+            using (Form form = new Form_Ask()) {
+                form.TopMost = true;
+                form.ShowDialog(this);
+                return form.DialogResult;
+            }
         }
 
         private void InvokeEnableControls() {

@@ -29,9 +29,11 @@ namespace IAPTool
         /// </summary>
         public static void appears(string text)
         {
-            Mymessabox alert = new Mymessabox();
-            alert.settext(text);
-            alert.ShowDialog();
+            using (Mymessabox alert = new Mymessabox())
+            {
+                alert.settext(text);
+                alert.ShowDialog();
+            }
         }
 
         protected override void Dispose(bool disposing)
