@@ -258,8 +258,8 @@ namespace IAPTool {
             if (openFileDialog1.ShowDialog() == DialogResult.OK) {
                 IniFile iniFile = new IniFile(Application.StartupPath + @"\config.ini");
                 textBoxFilePath.Text = openFileDialog1.FileName;
-                // Storing the full file name lets the dialog reopen at that file's location.
-                openFileDialog1.InitialDirectory = openFileDialog1.FileName;
+                // The dialog reopens in the chosen file's folder.
+                openFileDialog1.InitialDirectory = Path.GetDirectoryName(openFileDialog1.FileName);
                 // The chosen path is persisted so LoadConfig can use its folder at the next start.
                 iniFile.WriteValue(@"配置", @"Factory", textBoxFilePath.Text);
             }
