@@ -29,9 +29,9 @@ namespace Configuration
         [System.Runtime.InteropServices.DllImport("Kernel32.dll", EntryPoint = "GetPrivateProfileSection")]
         private static extern int GetPrivateProfileSection(string lpAppName, Byte[] lpBuffer, int nSize, string lpFileName);
         [System.Runtime.InteropServices.DllImport("Kernel32.dll", EntryPoint = "WritePrivateProfileString")]
-        public static extern long WritePrivateProfileString(string section,/* Mutual key value pair namespace */string key,/* Mutual key value pair */string val,/* Key value pair value */string filePath/* INI file path and file name */);
+        public static extern int WritePrivateProfileString(string section,/* Mutual key value pair namespace */string key,/* Mutual key value pair */string val,/* Key value pair value */string filePath/* INI file path and file name */);
         [System.Runtime.InteropServices.DllImport("Kernel32.dll", EntryPoint = "WritePrivateProfileSection")]
-        public static extern long WritePrivateProfileSection(string lpszSection, string lpszKeyValue, string lpszFileName);
+        public static extern int WritePrivateProfileSection(string lpszSection, string lpszKeyValue, string lpszFileName);
 
 
 

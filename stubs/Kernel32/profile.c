@@ -199,8 +199,8 @@ int GetPrivateProfileSectionNamesA(char *buffer, int size, const char *path) {
 }
 
 /* A null key deletes the section, a null value the key. */
-long WritePrivateProfileString(const char *section, const char *key, const char *value,
-                               const char *path) {
+int WritePrivateProfileString(const char *section, const char *key, const char *value,
+                              const char *path) {
     char line[LINE_SIZE], name[LINE_SIZE], text[LINE_SIZE];
     const char *old;
     int first, at, end;
