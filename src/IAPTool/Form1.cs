@@ -5,6 +5,7 @@ namespace IAPTool {
     using Configuration;
     using HexFirmware;
     using Localization;
+    using Programming;
     using SerialPorts;
     using System;
     using System.Collections;
@@ -14,7 +15,6 @@ namespace IAPTool {
     using System.Threading;
     using System.Timers;
     using System.Windows.Forms;
-    using txLwT41Vje9wNNeOkQq;
 
 
     public partial class Form1

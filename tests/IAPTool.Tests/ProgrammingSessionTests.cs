@@ -5,8 +5,8 @@ using System.Threading;
 using System.Windows.Forms;
 using HexFirmware;
 using Localization;
+using Programming;
 using Xunit;
-using txLwT41Vje9wNNeOkQq;
 
 namespace IAPTool.Tests {
     /// <summary>

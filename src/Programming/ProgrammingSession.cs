@@ -8,7 +8,7 @@ using Localization;
 using SerialPorts;
 using YdLnW3tmIrdALFEuWi6;
 
-namespace txLwT41Vje9wNNeOkQq {
+namespace Programming {
     /// <summary>
     /// One flashing run with the device's bootloader: query, erase, program every packet, verify,
     /// reset. Form1 hands it each reply that SerialPortHelper.ReadPacket frames, and calls OnTimeout
