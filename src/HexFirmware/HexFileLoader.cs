@@ -259,7 +259,7 @@ namespace HexFirmware
 
             // The last byte is computed over every byte before it, so it must be set after all
             // other fields.
-            bbb[bbb.Length - 1] = YdLnW3tmIrdALFEuWi6.ChecksumCalculator.MdbtfdLktL(bbb, bbb.Length - 1);
+            bbb[bbb.Length - 1] = Checksums.ChecksumCalculator.Calculate(bbb, bbb.Length - 1);
 
             packets.Add(bbb);
         }

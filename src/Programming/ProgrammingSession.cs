@@ -1,12 +1,12 @@
 using System;
 using System.IO.Ports;
 using System.Windows.Forms;
+using Checksums;
 using CipherModels;
 using HexFirmware;
 using IAPTool;
 using Localization;
 using SerialPorts;
-using YdLnW3tmIrdALFEuWi6;
 
 namespace Programming {
     /// <summary>
@@ -69,7 +69,7 @@ namespace Programming {
                 int end = (int)Protocol.RecvDataBeg + dataLength;
                 if (dataLength < (stage == Command.enm_QInfo ? 6 : 1) || end >= frame.Length
                     || frame[(int)Protocol.FunCode] != FunctionCode(stage)
-                    || frame[end] != ChecksumCalculator.MdbtfdLktL(frame, end)) {
+                    || frame[end] != ChecksumCalculator.Calculate(frame, end)) {
                     Print("有异常数据未解析");
                     return;
                 }
@@ -203,7 +203,7 @@ namespace Programming {
             frame[(int)Protocol.Addr8_15] = (byte)(startAddress >> 8);
             frame[(int)Protocol.Addr0_7] = (byte)startAddress;
             payload.CopyTo(frame, (int)Protocol.DataBeg);
-            frame[frame.Length - 1] = ChecksumCalculator.MdbtfdLktL(frame, frame.Length - 1);
+            frame[frame.Length - 1] = ChecksumCalculator.Calculate(frame, frame.Length - 1);
             return frame;
         }
 
