@@ -27,12 +27,12 @@ namespace HexFirmware
             int nextaddr = 0;
             bool adr_OK = false;
 
-            // Packets cover 128-byte blocks when Rounds is 2 and 256-byte blocks when Rounds is 1,
-            // so the first block address is rounded down to that boundary.
-            int StartAddr = options.FirstValue & ~0x7F;
-            if(options.Rounds == 1)
+            // Packets cover 128-byte blocks when BytesPerAddress is 2 and 256-byte blocks when it
+            // is 1, so the first block address is rounded down to that boundary.
+            int StartAddr = options.FirstAddress & ~0x7F;
+            if(options.BytesPerAddress == 1)
             {
-                StartAddr = options.FirstValue & ~0xFF;
+                StartAddr = options.FirstAddress & ~0xFF;
             }
           
             if(Path.GetExtension(path) == ".tui")
@@ -95,7 +95,7 @@ namespace HexFirmware
                 {
                     if (temp.Length > 0)
                     {
-                        temp += BuildPadding(StartAddr, StartAddr + (3-options.Rounds)*128, temp.Length, options.Rounds);
+                        temp += BuildPadding(StartAddr, StartAddr + (3-options.BytesPerAddress)*128, temp.Length, options.BytesPerAddress);
                         AddPacket(temp.Substring(0, 512), StartAddr,options);
                         temp = "";
                     }
@@ -104,17 +104,17 @@ namespace HexFirmware
                 else if (Name.Substring(6, 2) == "00") //data数据段
                 {
                     nextaddr = Convert.ToInt32(Name.Substring(2, 4), 16) + upperadd;
-                    // Records below FirstValue are skipped and never reach a packet.
-                    if (nextaddr >= options.FirstValue) //对起始地址之前的数据直接丢掉
+                    // Records below FirstAddress are skipped and never reach a packet.
+                    if (nextaddr >= options.FirstAddress) //对起始地址之前的数据直接丢掉
                     {
-                        // The record at ThirdValue must carry CodeText as its first four data
-                        // characters unless the device flag bit in Length allows a mismatch;
+                        // The record at FeatureAddress must carry FeatureCode as its first four
+                        // data characters unless the device flag bit in Mask allows a mismatch;
                         // loading fails without this record.
-                        if(nextaddr == options.ThirdValue)
+                        if(nextaddr == options.FeatureAddress)
                         {
-                            if(Name.Substring(8,4) != options.CodeText)
+                            if(Name.Substring(8,4) != options.FeatureCode)
                             {
-                                if(!((Mask_enum)options.Length).HasFlag(Mask_enum.enm_DeviceFlag))
+                                if(!((Mask_enum)options.Mask).HasFlag(Mask_enum.enm_DeviceFlag))
                                 {
                                     Form1.SetInfoText(LocalizationHelper.Translate("device flag is wrong", null) + Environment.NewLine);
                                     return false;
@@ -130,33 +130,33 @@ namespace HexFirmware
                             }
                         }
                        
-                        // Data past SecondValue ends parsing, after flushing the partly filled
+                        // Data past LastAddress ends parsing, after flushing the partly filled
                         // block padded to full size.
-                        if (nextaddr > options.SecondValue)  //超出FLASH范围，结束指令
+                        if (nextaddr > options.LastAddress)  //超出FLASH范围，结束指令
                         {
                             if (temp.Length > 0) //下发剩余数据                         
                             {
-                                temp += BuildPadding(StartAddr, StartAddr + (3-options.Rounds)*128, temp.Length, options.Rounds);
+                                temp += BuildPadding(StartAddr, StartAddr + (3-options.BytesPerAddress)*128, temp.Length, options.BytesPerAddress);
                                 AddPacket(temp.Substring(0, 512), StartAddr, options);
                                 temp = "";
                             }
                             break;
                         }
-                        else if (options.Rounds == 2 ?(nextaddr & ~0x7F) == StartAddr : (nextaddr & ~0xFF) == StartAddr) //本次数据存于同一地址块
+                        else if (options.BytesPerAddress == 2 ?(nextaddr & ~0x7F) == StartAddr : (nextaddr & ~0xFF) == StartAddr) //本次数据存于同一地址块
                         {
-                            if (options.Rounds == 2 ? (nextaddr & ~0x7F) == StartAddr : (nextaddr & ~0xFF) == StartAddr) //本次数据存于同一地址块
+                            if (options.BytesPerAddress == 2 ? (nextaddr & ~0x7F) == StartAddr : (nextaddr & ~0xFF) == StartAddr) //本次数据存于同一地址块
                             {
                                 // Fills any gap between the start of the block and this record's
                                 // address, so each byte stays at its offset in the block.
-                                temp += BuildPadding(options.Rounds == 2?(nextaddr & ~0x7F):(nextaddr & ~0xFF), nextaddr, temp.Length, options.Rounds);
+                                temp += BuildPadding(options.BytesPerAddress == 2?(nextaddr & ~0x7F):(nextaddr & ~0xFF), nextaddr, temp.Length, options.BytesPerAddress);
                                 temp += Name.Substring(8);
                                 // A packet always holds 512 hex characters; what is left over
                                 // carries into the next block.
                                 if (temp.Length >= 512)
                                 {                                  
-                                    AddPacket(temp.Substring(0, 512), options.Rounds == 2 ? (nextaddr & ~0x7F) : (nextaddr & ~0xFF), options);
+                                    AddPacket(temp.Substring(0, 512), options.BytesPerAddress == 2 ? (nextaddr & ~0x7F) : (nextaddr & ~0xFF), options);
                                     temp = temp.Remove(0, 512);
-                                    StartAddr += (3-options.Rounds)*128;
+                                    StartAddr += (3-options.BytesPerAddress)*128;
                                 }
                             }
                         }
@@ -164,20 +164,20 @@ namespace HexFirmware
                         {
                             if (temp.Length > 0) //变换存储块，下发
                             {
-                                temp += BuildPadding(StartAddr, StartAddr + (3-options.Rounds)*128, temp.Length, options.Rounds);
+                                temp += BuildPadding(StartAddr, StartAddr + (3-options.BytesPerAddress)*128, temp.Length, options.BytesPerAddress);
                                 AddPacket(temp.Substring(0, 512), StartAddr, options);
                                 temp = "";
                             }
-                            StartAddr = options.Rounds == 2 ? (nextaddr & ~0x7F):(nextaddr & ~0xFF);
+                            StartAddr = options.BytesPerAddress == 2 ? (nextaddr & ~0x7F):(nextaddr & ~0xFF);
                             // Starting a new block pads from its boundary up to the first record's
                             // address.
-                            temp = BuildPadding(options.Rounds == 2 ? (nextaddr & ~0x7F):(nextaddr & ~0xFF), nextaddr, temp.Length, options.Rounds) + temp;
+                            temp = BuildPadding(options.BytesPerAddress == 2 ? (nextaddr & ~0x7F):(nextaddr & ~0xFF), nextaddr, temp.Length, options.BytesPerAddress) + temp;
                             temp += Name.Substring(8);
                             if (temp.Length >= 512)
                             {
-                                AddPacket(temp.Substring(0, 512), options.Rounds == 2 ? (nextaddr & ~0x7F) : (nextaddr & ~0xFF), options);
+                                AddPacket(temp.Substring(0, 512), options.BytesPerAddress == 2 ? (nextaddr & ~0x7F) : (nextaddr & ~0xFF), options);
                                 temp = temp.Remove(0, 512);
-                                StartAddr += (3-options.Rounds)*128;
+                                StartAddr += (3-options.BytesPerAddress)*128;
                             }
                         }
                     }
@@ -194,7 +194,7 @@ namespace HexFirmware
                 Form1.SetInfoText(LocalizationHelper.Translate("end of bin error", null) + Environment.NewLine);
                 return false;
             }
-            // True only if the identification record at ThirdValue was seen and accepted.
+            // True only if the identification record at FeatureAddress was seen and accepted.
             if (adr_OK)
             {
                 return true;

@@ -149,18 +149,18 @@ namespace IAPTool {
                             string text = (string)obj;
                             // Values read with base 16 are hexadecimal text, for example "1A"
                             // gives 26. Fields parsed with int.Parse or byte.Parse are decimal.
-                            spec.Code = Convert.ToInt32(iniFile.ReadValue(text, @"SectorNum"), 16);
-                            spec.Flags = int.Parse(iniFile.ReadValue(text, @"WaitTime"));
-                            spec.FirstValue = Convert.ToInt32(iniFile.ReadValue(text, @"AddressStage1"), 16);
-                            spec.SecondValue = Convert.ToInt32(iniFile.ReadValue(text, @"SectorSize"), 16);
-                            spec.ThirdValue = Convert.ToInt32(iniFile.ReadValue(text, @"AddressStage2"), 16);
-                            spec.CodeText = iniFile.ReadValue(text, @"ClickOn");
-                            spec.Rounds = int.Parse(iniFile.ReadValue(text, @"SendSpeedMs"));
-                            spec.Mode = Convert.ToByte(iniFile.ReadValue(text, @"SendClickOn"), 16);
+                            spec.SectorCount = Convert.ToInt32(iniFile.ReadValue(text, @"SectorNum"), 16);
+                            spec.WaitTime = int.Parse(iniFile.ReadValue(text, @"WaitTime"));
+                            spec.FirstAddress = Convert.ToInt32(iniFile.ReadValue(text, @"AddressStage1"), 16);
+                            spec.LastAddress = Convert.ToInt32(iniFile.ReadValue(text, @"SectorSize"), 16);
+                            spec.FeatureAddress = Convert.ToInt32(iniFile.ReadValue(text, @"AddressStage2"), 16);
+                            spec.FeatureCode = iniFile.ReadValue(text, @"ClickOn");
+                            spec.BytesPerAddress = int.Parse(iniFile.ReadValue(text, @"SendSpeedMs"));
+                            spec.SendClickOn = Convert.ToByte(iniFile.ReadValue(text, @"SendClickOn"), 16);
                             spec.Stage2Timeout = Convert.ToUInt16(iniFile.ReadValue(text, @"Stage2Timeout"), 16);
-                            spec.Padding = byte.Parse(iniFile.ReadValue(text, @"SendPackageNum"));
-                            spec.Index = byte.Parse(iniFile.ReadValue(text, @"if1024SendType"));
-                            spec.Length = Convert.ToUInt16(iniFile.ReadValue(text, @"OneSectorWaitTime"), 16);
+                            spec.SendPackageNum = byte.Parse(iniFile.ReadValue(text, @"SendPackageNum"));
+                            spec.If1024SendType = byte.Parse(iniFile.ReadValue(text, @"if1024SendType"));
+                            spec.Mask = Convert.ToUInt16(iniFile.ReadValue(text, @"OneSectorWaitTime"), 16);
                             // The section name is the key, and Dictionary.Add throws on a
                             // duplicate.
                             dictionary.Add(text, spec);
@@ -285,18 +285,18 @@ namespace IAPTool {
             if (hexFile.LoadFile(textBoxFilePath.Text, CipherTableRegistry.SpecsByName[DevicesType.Text])) {
                 elapsedTime = DateTime.Parse("00:00");
                 txtBoxInfo.Text += LocalizationHelper.Translate("ParseCurrPgmSuccess", null) + "    Firmware length:";
-                txtBoxInfo.Text += LocalizationHelper.Translate("", null) + CipherTableRegistry.SpecsByName[DevicesType.Text].Flags.ToString();
+                txtBoxInfo.Text += LocalizationHelper.Translate("", null) + CipherTableRegistry.SpecsByName[DevicesType.Text].WaitTime.ToString();
                 txtBoxInfo.Text += LocalizationHelper.Translate("", null) + "  Total sector:"; //总扇区数
-                txtBoxInfo.Text += CipherTableRegistry.SpecsByName[DevicesType.Text].Code.ToString("X");
+                txtBoxInfo.Text += CipherTableRegistry.SpecsByName[DevicesType.Text].SectorCount.ToString("X");
                 txtBoxInfo.Text += Environment.NewLine;
 
-                if (CipherTableRegistry.SpecsByName[DevicesType.Text].Index == 1) {
+                if (CipherTableRegistry.SpecsByName[DevicesType.Text].If1024SendType == 1) {
                     txtBoxInfo.Text += LocalizationHelper.Translate("ConfigFileUsing_1024", null) + " 1024*4  Sending Rule ";
                 }
                 else {
                     txtBoxInfo.Text += LocalizationHelper.Translate("ConfigFileUsing_8", null) + "  1024*4  Sending Rule ";
                 }
-                txtBoxInfo.Text += LocalizationHelper.Translate("", null) + CipherTableRegistry.SpecsByName[DevicesType.Text].Padding.ToString();
+                txtBoxInfo.Text += LocalizationHelper.Translate("", null) + CipherTableRegistry.SpecsByName[DevicesType.Text].SendPackageNum.ToString();
                 txtBoxInfo.Text += Environment.NewLine;
                 txtBoxInfo.Text += Environment.NewLine;
                 // The session takes the ID as a byte, while GetDeviceID holds it as an int.

@@ -167,8 +167,8 @@ namespace Programming {
             packetIndex = 0;
             stage = Command.enm_Erasure;
             Print("擦除中");
-            byte[] sectors = { (byte)(spec.Code >> 8), (byte)spec.Code };
-            Send(BuildFrame(0xF8, Command.enm_Erasure, spec.FirstValue, sectors));
+            byte[] sectors = { (byte)(spec.SectorCount >> 8), (byte)spec.SectorCount };
+            Send(BuildFrame(0xF8, Command.enm_Erasure, spec.FirstAddress, sectors));
         }
 
         private void StartProgram() {

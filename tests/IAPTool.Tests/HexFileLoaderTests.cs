@@ -12,7 +12,7 @@ namespace IAPTool.Tests {
     public class HexFileLoaderTests {
         /// <summary>The settings of ProtocolConfig.ini's Model28066.</summary>
         public static readonly CipherSpec Spec = new CipherSpec {
-            Code = 8, FirstValue = 0x3E8000, SecondValue = 0x3F7FFF, ThirdValue = 0x3E8000, CodeText = "5AA5", Rounds = 2, Stage2Timeout = 3
+            SectorCount = 8, FirstAddress = 0x3E8000, LastAddress = 0x3F7FFF, FeatureAddress = 0x3E8000, FeatureCode = "5AA5", BytesPerAddress = 2, Stage2Timeout = 3
         };
 
         public static readonly string Sample = Path.Combine(Folder, "data", "sample.tui");
@@ -31,11 +31,11 @@ namespace IAPTool.Tests {
             File.WriteAllText(bytes, ":0200001C003E00\r\n:108000005AA512131415161718191A1B1C1D1E1F00\r\n:1080F800202122232425262728292A2B2C2D2E2F00\r\n"
                 + ":10810800303132333435363738393A3B3C3D3E3F00\r\n:1082F800404142434445464748494A4B4C4D4E4F00\r\n:10830800505152535455565758595A5B5C5D5E5F00\r\n:00000001FF\r\n");
             CipherSpec byteSpec = Spec;
-            byteSpec.Rounds = 1;
+            byteSpec.BytesPerAddress = 1;
             foreach (var (file, spec) in new[] { (Sample, Spec), (bytes, byteSpec) }) {
                 HexFileLoader hex = new HexFileLoader();
                 Assert.True(hex.LoadFile(file, spec));
-                var blocks = Blocks(file, spec.Rounds);
+                var blocks = Blocks(file, spec.BytesPerAddress);
                 Assert.Equal(blocks.Keys, hex.packets.Select(packet => packet[5] << 16 | packet[6] << 8 | packet[7]));
                 uint sum = 0;
                 foreach (var (packet, block) in hex.packets.Zip(blocks, (packet, block) => (packet, block))) {
@@ -53,12 +53,12 @@ namespace IAPTool.Tests {
         [Fact]
         public void TheFeatureRecordAndTheFileTypeAreChecked() {
             CipherSpec other = Spec;
-            other.CodeText = "1234";
+            other.FeatureCode = "1234";
             Assert.False(new HexFileLoader().LoadFile(Sample, other));
             Assert.Contains("device flag is wrong", log.ToString());
-            other.Length = 1; // the device flag lets another feature record pass
+            other.Mask = 1; // the device flag lets another feature record pass
             Assert.True(new HexFileLoader().LoadFile(Sample, other));
-            other.ThirdValue = 0x3E8002;
+            other.FeatureAddress = 0x3E8002;
             Assert.False(new HexFileLoader().LoadFile(Sample, other));
             Assert.Contains("finger is wrong", log.ToString());
             string bin = Path.ChangeExtension(Path.GetTempFileName(), ".bin");

@@ -85,9 +85,10 @@ namespace IAPTool.Tests {
 
         /// <summary>
         /// What a device holds after a file is written: each 256-byte block that the file's data
-        /// records touch, at rounds bytes an address, the bytes the file leaves out filled with FF.
+        /// records touch, at bytesPerAddress bytes an address, the bytes the file leaves out
+        /// filled with FF.
         /// </summary>
-        public static SortedDictionary<int, byte[]> Blocks(string file, int rounds = 2) {
+        public static SortedDictionary<int, byte[]> Blocks(string file, int bytesPerAddress = 2) {
             SortedDictionary<int, byte[]> blocks = new SortedDictionary<int, byte[]>();
             int upper = 0;
             foreach (string record in File.ReadAllText(file).Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries)) {
@@ -96,12 +97,12 @@ namespace IAPTool.Tests {
                 if (bytes[3] == 0x1C) {
                     upper = (bytes[4] << 8 | bytes[5]) << 16;
                 }
-                for (int unit = 0; bytes[3] == 0 && unit < bytes[0] / rounds; unit++) {
-                    int block = (address + unit) & ~(256 / rounds - 1);
+                for (int unit = 0; bytes[3] == 0 && unit < bytes[0] / bytesPerAddress; unit++) {
+                    int block = (address + unit) & ~(256 / bytesPerAddress - 1);
                     if (!blocks.ContainsKey(block)) {
                         blocks[block] = Enumerable.Repeat((byte)0xFF, 256).ToArray();
                     }
-                    Array.Copy(bytes, 4 + unit * rounds, blocks[block], (address + unit - block) * rounds, rounds);
+                    Array.Copy(bytes, 4 + unit * bytesPerAddress, blocks[block], (address + unit - block) * bytesPerAddress, bytesPerAddress);
                 }
             }
             return blocks;
