@@ -18,26 +18,26 @@ namespace IAPTool {
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
-            this.Com_Bf = new System.Windows.Forms.ComboBox();
+            this.comboBoxPort = new System.Windows.Forms.ComboBox();
             this.lblDuration = new System.Windows.Forms.Label();
-            this.Commd_Domain = new System.Windows.Forms.ComboBox();
+            this.comboBoxBaudRate = new System.Windows.Forms.ComboBox();
             this.label1 = new System.Windows.Forms.Label();
             this.lblPort = new System.Windows.Forms.Label();
             this.DevicesType = new System.Windows.Forms.ComboBox();
-            this.tb_Domain = new System.Windows.Forms.TextBox();
+            this.textBoxDeviceId = new System.Windows.Forms.TextBox();
             this.lblDevice = new System.Windows.Forms.Label();
-            this.Btn41Pwd = new SkinButton();
-            this.OnConnect = new SkinButton();
+            this.btnRefreshPorts = new SkinButton();
+            this.btnConnect = new SkinButton();
             this.textBoxFilePath = new System.Windows.Forms.TextBox();
             this.btnFilePath = new SkinButton();
-            this.btnRefresh = new SkinButton();
+            this.btnFlash = new SkinButton();
             this.serialPort1 = new System.IO.Ports.SerialPort(this.components);
             this.txtBoxInfo = new SkinAlphaWaterTextBox();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.tmiCopy = new System.Windows.Forms.ToolStripMenuItem();
+            this.tmiStop = new System.Windows.Forms.ToolStripMenuItem();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.SourceCode = new SkinProgressBar();
+            this.progressBar = new SkinProgressBar();
             this.lblLaunchTime = new System.Windows.Forms.Label();
             this.lblCurentTime = new System.Windows.Forms.Label();
             this.lblSecond = new System.Windows.Forms.Label();
@@ -52,12 +52,12 @@ namespace IAPTool {
             this.MenuST.SuspendLayout();
             this.SuspendLayout();
             // 
-            // Com_Bf
+            // comboBoxPort
             // 
-            this.Com_Bf.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.Com_Bf.FormattingEnabled = true;
-            resources.ApplyResources(this.Com_Bf, "Com_Bf");
-            this.Com_Bf.Name = "Com_Bf";
+            this.comboBoxPort.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxPort.FormattingEnabled = true;
+            resources.ApplyResources(this.comboBoxPort, "Com_Bf");
+            this.comboBoxPort.Name = "Com_Bf";
             // 
             // lblDuration
             // 
@@ -65,14 +65,14 @@ namespace IAPTool {
             this.lblDuration.BackColor = System.Drawing.Color.Transparent;
             this.lblDuration.Name = "lblDuration";
             // 
-            // Commd_Domain
+            // comboBoxBaudRate
             // 
-            this.Commd_Domain.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.Commd_Domain.FormattingEnabled = true;
-            this.Commd_Domain.Items.AddRange(new object[] {
+            this.comboBoxBaudRate.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxBaudRate.FormattingEnabled = true;
+            this.comboBoxBaudRate.Items.AddRange(new object[] {
             resources.GetString("DeviceID.Items")});
-            resources.ApplyResources(this.Commd_Domain, "DeviceID");
-            this.Commd_Domain.Name = "Commd_Domain";
+            resources.ApplyResources(this.comboBoxBaudRate, "DeviceID");
+            this.comboBoxBaudRate.Name = "Commd_Domain";
             // 
             // label1
             // 
@@ -93,13 +93,13 @@ namespace IAPTool {
             resources.ApplyResources(this.DevicesType, "DevicesType");
             this.DevicesType.Name = "DevicesType";
             // 
-            // tb_Domain
+            // textBoxDeviceId
             // 
-            this.tb_Domain.BackColor = System.Drawing.SystemColors.Window;
-            resources.ApplyResources(this.tb_Domain, "tBoxHEX");
-            this.tb_Domain.Name = "tb_Domain";
-            this.tb_Domain.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tb_Domain_KeyPress);
-            this.tb_Domain.Leave += new System.EventHandler(this.tb_Domain_Leave);
+            this.textBoxDeviceId.BackColor = System.Drawing.SystemColors.Window;
+            resources.ApplyResources(this.textBoxDeviceId, "tBoxHEX");
+            this.textBoxDeviceId.Name = "tb_Domain";
+            this.textBoxDeviceId.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxDeviceId_KeyPress);
+            this.textBoxDeviceId.Leave += new System.EventHandler(this.textBoxDeviceId_Leave);
             // 
             // lblDevice
             // 
@@ -107,46 +107,46 @@ namespace IAPTool {
             this.lblDevice.BackColor = System.Drawing.Color.Transparent;
             this.lblDevice.Name = "labelDeviceId";
             // 
-            // Btn41Pwd
+            // btnRefreshPorts
             // 
-            this.Btn41Pwd.BackColor = System.Drawing.Color.Transparent;
-            this.Btn41Pwd.BaseColor = System.Drawing.Color.FromArgb(232, 233, 243);
-            this.Btn41Pwd.BorderColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.Btn41Pwd.ControlState = CCWin.SkinClass.ControlState.Normal;
-            this.Btn41Pwd.DownBack = null;
-            this.Btn41Pwd.DownBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.Btn41Pwd.GlowColor = System.Drawing.SystemColors.Highlight;
-            this.Btn41Pwd.InnerBorderColor = System.Drawing.Color.FromArgb(232, 233, 243);
-            resources.ApplyResources(this.Btn41Pwd, "Btn41Pwd");
-            this.Btn41Pwd.MouseBack = null;
-            this.Btn41Pwd.MouseBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.Btn41Pwd.Name = "Btn41Pwd";
-            this.Btn41Pwd.NormlBack = null;
-            this.Btn41Pwd.Radius = 10;
-            this.Btn41Pwd.RoundStyle = CCWin.SkinClass.RoundStyle.All;
-            this.Btn41Pwd.UseVisualStyleBackColor = true;
-            this.Btn41Pwd.Click += new System.EventHandler(this.Btn41Pwd_Click);
+            this.btnRefreshPorts.BackColor = System.Drawing.Color.Transparent;
+            this.btnRefreshPorts.BaseColor = System.Drawing.Color.FromArgb(232, 233, 243);
+            this.btnRefreshPorts.BorderColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnRefreshPorts.ControlState = CCWin.SkinClass.ControlState.Normal;
+            this.btnRefreshPorts.DownBack = null;
+            this.btnRefreshPorts.DownBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnRefreshPorts.GlowColor = System.Drawing.SystemColors.Highlight;
+            this.btnRefreshPorts.InnerBorderColor = System.Drawing.Color.FromArgb(232, 233, 243);
+            resources.ApplyResources(this.btnRefreshPorts, "Btn41Pwd");
+            this.btnRefreshPorts.MouseBack = null;
+            this.btnRefreshPorts.MouseBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnRefreshPorts.Name = "Btn41Pwd";
+            this.btnRefreshPorts.NormlBack = null;
+            this.btnRefreshPorts.Radius = 10;
+            this.btnRefreshPorts.RoundStyle = CCWin.SkinClass.RoundStyle.All;
+            this.btnRefreshPorts.UseVisualStyleBackColor = true;
+            this.btnRefreshPorts.Click += new System.EventHandler(this.btnRefreshPorts_Click);
             // 
-            // OnConnect
+            // btnConnect
             // 
-            this.OnConnect.BackColor = System.Drawing.Color.Transparent;
-            this.OnConnect.BaseColor = System.Drawing.Color.FromArgb(232, 233, 243);
-            this.OnConnect.BorderColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.OnConnect.ControlState = CCWin.SkinClass.ControlState.Normal;
-            this.OnConnect.DownBack = null;
-            this.OnConnect.DownBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.OnConnect.GlowColor = System.Drawing.SystemColors.Highlight;
-            this.OnConnect.InnerBorderColor = System.Drawing.Color.FromArgb(232, 233, 243);
-            resources.ApplyResources(this.OnConnect, "btnEraser");
-            this.OnConnect.MouseBack = null;
-            this.OnConnect.MouseBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.OnConnect.Name = "btnEraser";
-            this.OnConnect.NormlBack = null;
-            this.OnConnect.Radius = 10;
-            this.OnConnect.RoundStyle = CCWin.SkinClass.RoundStyle.All;
-            this.OnConnect.UseVisualStyleBackColor = true;
-            this.OnConnect.TextChanged += new System.EventHandler(this.OnConnect_TextChanged);
-            this.OnConnect.Click += new System.EventHandler(this.OnConnect_Click);
+            this.btnConnect.BackColor = System.Drawing.Color.Transparent;
+            this.btnConnect.BaseColor = System.Drawing.Color.FromArgb(232, 233, 243);
+            this.btnConnect.BorderColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnConnect.ControlState = CCWin.SkinClass.ControlState.Normal;
+            this.btnConnect.DownBack = null;
+            this.btnConnect.DownBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnConnect.GlowColor = System.Drawing.SystemColors.Highlight;
+            this.btnConnect.InnerBorderColor = System.Drawing.Color.FromArgb(232, 233, 243);
+            resources.ApplyResources(this.btnConnect, "btnEraser");
+            this.btnConnect.MouseBack = null;
+            this.btnConnect.MouseBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnConnect.Name = "btnEraser";
+            this.btnConnect.NormlBack = null;
+            this.btnConnect.Radius = 10;
+            this.btnConnect.RoundStyle = CCWin.SkinClass.RoundStyle.All;
+            this.btnConnect.UseVisualStyleBackColor = true;
+            this.btnConnect.TextChanged += new System.EventHandler(this.btnConnect_TextChanged);
+            this.btnConnect.Click += new System.EventHandler(this.btnConnect_Click);
             // 
             // textBoxFilePath
             // 
@@ -174,25 +174,25 @@ namespace IAPTool {
             this.btnFilePath.UseVisualStyleBackColor = true;
             this.btnFilePath.Click += new System.EventHandler(this.btnFilePath_Click);
             // 
-            // btnRefresh
+            // btnFlash
             // 
-            this.btnRefresh.BackColor = System.Drawing.Color.Transparent;
-            this.btnRefresh.BaseColor = System.Drawing.Color.FromArgb(232, 233, 243);
-            this.btnRefresh.BorderColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.btnRefresh.ControlState = CCWin.SkinClass.ControlState.Normal;
-            this.btnRefresh.DownBack = null;
-            this.btnRefresh.DownBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.btnRefresh.GlowColor = System.Drawing.SystemColors.Highlight;
-            this.btnRefresh.InnerBorderColor = System.Drawing.Color.FromArgb(232, 233, 243);
-            resources.ApplyResources(this.btnRefresh, "btnRefresh");
-            this.btnRefresh.MouseBack = null;
-            this.btnRefresh.MouseBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
-            this.btnRefresh.Name = "btnRefresh";
-            this.btnRefresh.NormlBack = null;
-            this.btnRefresh.Radius = 10;
-            this.btnRefresh.RoundStyle = CCWin.SkinClass.RoundStyle.All;
-            this.btnRefresh.UseVisualStyleBackColor = false;
-            this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
+            this.btnFlash.BackColor = System.Drawing.Color.Transparent;
+            this.btnFlash.BaseColor = System.Drawing.Color.FromArgb(232, 233, 243);
+            this.btnFlash.BorderColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnFlash.ControlState = CCWin.SkinClass.ControlState.Normal;
+            this.btnFlash.DownBack = null;
+            this.btnFlash.DownBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnFlash.GlowColor = System.Drawing.SystemColors.Highlight;
+            this.btnFlash.InnerBorderColor = System.Drawing.Color.FromArgb(232, 233, 243);
+            resources.ApplyResources(this.btnFlash, "btnRefresh");
+            this.btnFlash.MouseBack = null;
+            this.btnFlash.MouseBaseColor = System.Drawing.Color.FromArgb(38, 45, 84);
+            this.btnFlash.Name = "btnRefresh";
+            this.btnFlash.NormlBack = null;
+            this.btnFlash.Radius = 10;
+            this.btnFlash.RoundStyle = CCWin.SkinClass.RoundStyle.All;
+            this.btnFlash.UseVisualStyleBackColor = false;
+            this.btnFlash.Click += new System.EventHandler(this.btnFlash_Click);
             // 
             // serialPort1
             // 
@@ -216,15 +216,15 @@ namespace IAPTool {
             // 
             this.contextMenuStrip1.ImageScalingSize = new System.Drawing.Size(20, 20);
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.tmiCopy});
+            this.tmiStop});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             resources.ApplyResources(this.contextMenuStrip1, "contextMenuStrip1");
             // 
-            // tmiCopy
+            // tmiStop
             // 
-            resources.ApplyResources(this.tmiCopy, "toolStripMenuItemClean");
-            this.tmiCopy.Name = "toolStripMenuItemClean";
-            this.tmiCopy.Click += new System.EventHandler(this.tmiCopy_Click);
+            resources.ApplyResources(this.tmiStop, "toolStripMenuItemClean");
+            this.tmiStop.Name = "toolStripMenuItemClean";
+            this.tmiStop.Click += new System.EventHandler(this.tmiStop_Click);
             // 
             // openFileDialog1
             // 
@@ -236,24 +236,24 @@ namespace IAPTool {
             this.timer1.Interval = 50;
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             // 
-            // SourceCode
+            // progressBar
             // 
-            this.SourceCode.Back = null;
-            this.SourceCode.BackColor = System.Drawing.Color.Transparent;
-            this.SourceCode.BarBack = null;
-            this.SourceCode.BarRadius = 8;
-            this.SourceCode.BarRadiusStyle = CCWin.SkinClass.RoundStyle.All;
-            this.SourceCode.Border = System.Drawing.Color.Silver;
-            this.SourceCode.ForeColor = System.Drawing.Color.Black;
-            this.SourceCode.FormatString = "正在刷新...{0}%";
-            this.SourceCode.InnerBorder = System.Drawing.Color.FromArgb(232, 233, 243);
-            resources.ApplyResources(this.SourceCode, "riProgress");
-            this.SourceCode.Name = "riProgress";
-            this.SourceCode.Radius = 8;
-            this.SourceCode.RadiusStyle = CCWin.SkinClass.RoundStyle.All;
-            this.SourceCode.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
-            this.SourceCode.TrackBack = System.Drawing.Color.FromArgb(232, 233, 243);
-            this.SourceCode.TrackFore = System.Drawing.Color.FromArgb(0, 159, 253);
+            this.progressBar.Back = null;
+            this.progressBar.BackColor = System.Drawing.Color.Transparent;
+            this.progressBar.BarBack = null;
+            this.progressBar.BarRadius = 8;
+            this.progressBar.BarRadiusStyle = CCWin.SkinClass.RoundStyle.All;
+            this.progressBar.Border = System.Drawing.Color.Silver;
+            this.progressBar.ForeColor = System.Drawing.Color.Black;
+            this.progressBar.FormatString = "正在刷新...{0}%";
+            this.progressBar.InnerBorder = System.Drawing.Color.FromArgb(232, 233, 243);
+            resources.ApplyResources(this.progressBar, "riProgress");
+            this.progressBar.Name = "riProgress";
+            this.progressBar.Radius = 8;
+            this.progressBar.RadiusStyle = CCWin.SkinClass.RoundStyle.All;
+            this.progressBar.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
+            this.progressBar.TrackBack = System.Drawing.Color.FromArgb(232, 233, 243);
+            this.progressBar.TrackFore = System.Drawing.Color.FromArgb(0, 159, 253);
             // 
             // lblLaunchTime
             // 
@@ -365,21 +365,21 @@ namespace IAPTool {
             this.Controls.Add(this.lblCurentTime);
             this.Controls.Add(this.lblSecond);
             this.Controls.Add(this.lblLaunchTime);
-            this.Controls.Add(this.SourceCode);
-            this.Controls.Add(this.btnRefresh);
+            this.Controls.Add(this.progressBar);
+            this.Controls.Add(this.btnFlash);
             this.Controls.Add(this.btnFilePath);
             this.Controls.Add(this.textBoxFilePath);
-            this.Controls.Add(this.OnConnect);
-            this.Controls.Add(this.Btn41Pwd);
+            this.Controls.Add(this.btnConnect);
+            this.Controls.Add(this.btnRefreshPorts);
             this.Controls.Add(this.lblStatusText);
             this.Controls.Add(this.lblDevice);
-            this.Controls.Add(this.tb_Domain);
+            this.Controls.Add(this.textBoxDeviceId);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.lblPort);
             this.Controls.Add(this.lblDuration);
-            this.Controls.Add(this.Commd_Domain);
+            this.Controls.Add(this.comboBoxBaudRate);
             this.Controls.Add(this.DevicesType);
-            this.Controls.Add(this.Com_Bf);
+            this.Controls.Add(this.comboBoxPort);
             this.Controls.Add(this.txtBoxInfo);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MainMenuStrip = this.MenuST;
@@ -400,13 +400,13 @@ namespace IAPTool {
 
         // Fields
         private IContainer components;
-        private ComboBox Com_Bf;
+        private ComboBox comboBoxPort;
         private Label lblDuration;
-        private ComboBox Commd_Domain;
+        private ComboBox comboBoxBaudRate;
         private Label label1;
         private Label lblPort;
         private ComboBox DevicesType;
-        private TextBox tb_Domain;
+        private TextBox textBoxDeviceId;
         private Label lblDevice;
         private TextBox textBoxFilePath;
         private SerialPort serialPort1;
@@ -416,12 +416,12 @@ namespace IAPTool {
         private Label lblCurentTime;
         private Label lblSecond;
         private ContextMenuStrip contextMenuStrip1;
-        private ToolStripMenuItem tmiCopy;
-        private SkinButton OnConnect;
-        private SkinButton Btn41Pwd;
+        private ToolStripMenuItem tmiStop;
+        private SkinButton btnConnect;
+        private SkinButton btnRefreshPorts;
         private SkinButton btnFilePath;
-        private SkinButton btnRefresh;
-        private SkinProgressBar SourceCode;
+        private SkinButton btnFlash;
+        private SkinProgressBar progressBar;
         private Label lblStatusText;
         private SkinAlphaWaterTextBox txtBoxInfo;
         private SkinMenuStrip MenuST;

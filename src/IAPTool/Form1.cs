@@ -92,10 +92,10 @@ namespace IAPTool {
             // Only the minute and second of this value are shown, so the display wraps after
             // 59:59.
             elapsedTime = DateTime.Parse("00:00");
-            Commd_Domain.SelectedIndex = 0;
-            Com_Bf.Items.Clear();
-            Com_Bf.Items.AddRange(serialHelper.GetAvailablePorts());
-            Com_Bf.SelectedIndex = 0;
+            comboBoxBaudRate.SelectedIndex = 0;
+            comboBoxPort.Items.Clear();
+            comboBoxPort.Items.AddRange(serialHelper.GetAvailablePorts());
+            comboBoxPort.SelectedIndex = 0;
             LoadConfig(Application.StartupPath + @"\config.ini");
             LoadProtocolConfig(Application.StartupPath + @"\ProtocolConfig.ini");
 
@@ -203,7 +203,7 @@ namespace IAPTool {
         #endregion
         #region 代码块：输入框相关
         // HEX输入框，数据有效性过滤。输入：0~9和删除键，不接受其他值
-        private void tb_Domain_KeyPress(object a, KeyPressEventArgs b) {
+        private void textBoxDeviceId_KeyPress(object a, KeyPressEventArgs b) {
             if (b.KeyChar < '0' || b.KeyChar > '9') {
                 if (b.KeyChar != (char)Keys.Back) {
                     b.Handled = true;
@@ -211,43 +211,43 @@ namespace IAPTool {
             }
         }
 
-        private void tb_Domain_Leave(object a, EventArgs b) {
+        private void textBoxDeviceId_Leave(object a, EventArgs b) {
             // Pads the ID to at least three digits, for example "7" becomes "007". The key filter
             // only lets digits and Backspace in.
-            tb_Domain.Text = tb_Domain.Text.PadLeft(3, '0');
+            textBoxDeviceId.Text = textBoxDeviceId.Text.PadLeft(3, '0');
         }
         #endregion
 
 
         #region 代码块：按钮事件
         // 刷新串口列表
-        private void Btn41Pwd_Click(object a, EventArgs b) {
-            Com_Bf.Items.Clear();
-            Com_Bf.Items.AddRange(serialHelper.GetAvailablePorts());
-            Com_Bf.SelectedIndex = 0;
+        private void btnRefreshPorts_Click(object a, EventArgs b) {
+            comboBoxPort.Items.Clear();
+            comboBoxPort.Items.AddRange(serialHelper.GetAvailablePorts());
+            comboBoxPort.SelectedIndex = 0;
         }
 
         // 按下连接/断开连接按钮
-        private void OnConnect_Click(object a, EventArgs b) {
+        private void btnConnect_Click(object a, EventArgs b) {
             // The connection state is read from the button's caption, so the caption must match
             // the current language's "OnConnect" string exactly.
-            if (OnConnect.Text == LocalizationHelper.Translate("OnConnect", null)) {
-                serialHelper.ConfigurePort(serialPort1, Com_Bf.Text, int.Parse(Commd_Domain.Text));
+            if (btnConnect.Text == LocalizationHelper.Translate("OnConnect", null)) {
+                serialHelper.ConfigurePort(serialPort1, comboBoxPort.Text, int.Parse(comboBoxBaudRate.Text));
                 if (serialHelper.OpenPort(serialPort1)) {
                     portOpened = true;
-                    btnRefresh.Enabled = true;
-                    OnConnect.Text = LocalizationHelper.Translate("DisOnConnect", null);
-                    Com_Bf.Enabled = false;
-                    Commd_Domain.Enabled = false;
+                    btnFlash.Enabled = true;
+                    btnConnect.Text = LocalizationHelper.Translate("DisOnConnect", null);
+                    comboBoxPort.Enabled = false;
+                    comboBoxBaudRate.Enabled = false;
                 }
             }
             else {
                 if (serialHelper.ClosePort(serialPort1)) {
                     portOpened = false;
-                    btnRefresh.Enabled = false;
-                    OnConnect.Text = LocalizationHelper.Translate("OnConnect", null);
-                    Com_Bf.Enabled = true;
-                    Commd_Domain.Enabled = true;
+                    btnFlash.Enabled = false;
+                    btnConnect.Text = LocalizationHelper.Translate("OnConnect", null);
+                    comboBoxPort.Enabled = true;
+                    comboBoxBaudRate.Enabled = true;
                 }
             }
         }
@@ -267,11 +267,11 @@ namespace IAPTool {
         #endregion
 
         #region 代码块：刷新命令
-        private void btnRefresh_Click(object a, EventArgs b) {
+        private void btnFlash_Click(object a, EventArgs b) {
             deviceType = DevicesType.Text;
-            portName = Com_Bf.Text;
-            deviceId = int.Parse(tb_Domain.Text);
-            baudRate = int.Parse(Commd_Domain.Text);
+            portName = comboBoxPort.Text;
+            deviceId = int.Parse(textBoxDeviceId.Text);
+            baudRate = int.Parse(comboBoxBaudRate.Text);
             txtBoxInfo.Clear();
             progressText = "";
             // The ID is one byte of every frame, so only 0 to 255 can reach a device.
@@ -300,37 +300,37 @@ namespace IAPTool {
                 txtBoxInfo.Text += Environment.NewLine;
                 txtBoxInfo.Text += Environment.NewLine;
                 // The session takes the ID as a byte, while GetDeviceID holds it as an int.
-                session = new ProgrammingSession(byte.Parse(tb_Domain.Text), serialPort1, hexFile, CipherTableRegistry.SpecsByName[DevicesType.Text]);
+                session = new ProgrammingSession(byte.Parse(textBoxDeviceId.Text), serialPort1, hexFile, CipherTableRegistry.SpecsByName[DevicesType.Text]);
                 DisableControls();//按钮不可用
                 StartTimers();
             }
         }
 
         private void DisableControls() {
-            btnRefresh.Enabled = false;
-            OnConnect.Enabled = false;
+            btnFlash.Enabled = false;
+            btnConnect.Enabled = false;
             textBoxFilePath.Enabled = false;
-            tb_Domain.Enabled = false;
-            Com_Bf.Enabled = false;
-            Commd_Domain.Enabled = false;
+            textBoxDeviceId.Enabled = false;
+            comboBoxPort.Enabled = false;
+            comboBoxBaudRate.Enabled = false;
             DevicesType.Enabled = false;
-            Btn41Pwd.Enabled = false;
+            btnRefreshPorts.Enabled = false;
             btnFilePath.Enabled = false;
-            // The context-menu item (tmiCopy) is usable only during a run, where it stops the run
+            // The context-menu item (tmiStop) is usable only during a run, where it stops the run
             // and re-enables the inputs.
             contextMenuStrip1.Items[0].Enabled = true;
             MenuST.Enabled = false;
         }
 
         private void EnableControls() {
-            btnRefresh.Enabled = true;
-            OnConnect.Enabled = true;
+            btnFlash.Enabled = true;
+            btnConnect.Enabled = true;
             textBoxFilePath.Enabled = true;
-            tb_Domain.Enabled = true;
-            Com_Bf.Enabled = true;
-            Commd_Domain.Enabled = true;
+            textBoxDeviceId.Enabled = true;
+            comboBoxPort.Enabled = true;
+            comboBoxBaudRate.Enabled = true;
             DevicesType.Enabled = true;
-            Btn41Pwd.Enabled = true;
+            btnRefreshPorts.Enabled = true;
             btnFilePath.Enabled = true;
             contextMenuStrip1.Items[0].Enabled = false;
             MenuST.Enabled = true;
@@ -385,7 +385,7 @@ namespace IAPTool {
             }
             // Percent of packets sent, using integer division. For example, packet 50 of 200 gives
             // 25.
-            SourceCode.Value = session.GetCurrentPacketIndex() * 100 / hexFile.packets.Count;
+            progressBar.Value = session.GetCurrentPacketIndex() * 100 / hexFile.packets.Count;
             if (session.GetStage() == Command.enm_Program) {
                 if (lastPacketIndex < session.GetCurrentPacketIndex() && session.GetCurrentPacketIndex() < hexFile.packets.Count) {
                     // Each new packet adds two characters. At 106 characters (53 packets) the
@@ -413,7 +413,7 @@ namespace IAPTool {
             lastPacketIndex = session.GetCurrentPacketIndex();
         }
 
-        private void tmiCopy_Click(object a, EventArgs b) {
+        private void tmiStop_Click(object a, EventArgs b) {
             StopTimers();
             EnableControls();
             if (progressText != "") {
@@ -452,13 +452,13 @@ namespace IAPTool {
         /// Switching language reapplies resources and can reset the caption to "connect" while the
         /// port is open. This restores the "disconnect" caption and keeps flashing available.
         /// </summary>
-        private void OnConnect_TextChanged(object a, EventArgs b) {
+        private void btnConnect_TextChanged(object a, EventArgs b) {
             if (portOpened) {
-                if (OnConnect.Text == LocalizationHelper.Translate("OnConnect", null)) {
-                    OnConnect.Text = LocalizationHelper.Translate("DisOnConnect", null);
+                if (btnConnect.Text == LocalizationHelper.Translate("OnConnect", null)) {
+                    btnConnect.Text = LocalizationHelper.Translate("DisOnConnect", null);
                 }
-                if (!btnRefresh.Enabled) {
-                    btnRefresh.Enabled = true;
+                if (!btnFlash.Enabled) {
+                    btnFlash.Enabled = true;
                 }
             }
         }

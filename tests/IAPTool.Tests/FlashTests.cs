@@ -13,19 +13,19 @@ namespace IAPTool.Tests {
             File.Delete(image);
             WithWindow("zh-CN", form => {
                 using (var device = StartDevice("image=" + image)) {
-                    Get<Button>(form, "OnConnect").PerformClick();
+                    Get<Button>(form, "btnConnect").PerformClick();
                     // The session's thread speaks the window's language, also after a switch.
                     Get<ToolStripMenuItem>(form, "English1").PerformClick();
                     Flash(form);
                     Pump(() => !Get<Timer>(form, "timer1").Enabled);
-                    Assert.True(Get<Button>(form, "btnRefresh").Enabled);
-                    Get<Button>(form, "OnConnect").PerformClick();
+                    Assert.True(Get<Button>(form, "btnFlash").Enabled);
+                    Get<Button>(form, "btnConnect").PerformClick();
                     device.Kill();
                 }
                 string log = Get<TextBox>(form, "txtBoxInfo").Text;
                 string[] stages = { "Device information", "Erasing", "Writing", "Verifying", "Restarting", "Done" };
                 Assert.Equal(stages, stages.OrderBy(stage => log.IndexOf(stage)).Where(stage => log.Contains(stage)));
-                Assert.Equal(100, Get<ProgressBar>(form, "SourceCode").Value);
+                Assert.Equal(100, Get<ProgressBar>(form, "progressBar").Value);
             });
             Assert.Equal(Blocks(HexFileLoaderTests.Sample).Select(block => block.Key.ToString("X8") + " " + string.Concat(block.Value.Select(b => b.ToString("X2")))),
                 File.ReadAllLines(image));
@@ -39,17 +39,17 @@ namespace IAPTool.Tests {
             File.WriteAllText(firmware, File.ReadAllText(HexFileLoaderTests.Sample).Replace(":108080007F5C7C2999FDAFE593253CD654AF4DFA32\r\n", ""));
             WithWindow("zh-CN", form => {
                 using (var device = StartDevice("stall=1", "image=/dev/null")) {
-                    Get<Button>(form, "OnConnect").PerformClick();
+                    Get<Button>(form, "btnConnect").PerformClick();
                     Flash(form, firmware);
                     TextBox log = Get<TextBox>(form, "txtBoxInfo");
                     Pump(() => log.Text.EndsWith("写入中..." + Environment.NewLine + "10"));
-                    Get<ToolStripMenuItem>(form, "tmiCopy").PerformClick();
+                    Get<ToolStripMenuItem>(form, "tmiStop").PerformClick();
                     Assert.False(Get<Timer>(form, "timer1").Enabled);
-                    Assert.True(Get<Button>(form, "btnRefresh").Enabled && Get<TextBox>(form, "textBoxFilePath").Enabled && Get<ComboBox>(form, "DevicesType").Enabled);
-                    Assert.False(Get<ToolStripMenuItem>(form, "tmiCopy").Enabled);
+                    Assert.True(Get<Button>(form, "btnFlash").Enabled && Get<TextBox>(form, "textBoxFilePath").Enabled && Get<ComboBox>(form, "DevicesType").Enabled);
+                    Assert.False(Get<ToolStripMenuItem>(form, "tmiStop").Enabled);
                     Assert.EndsWith("写入中..." + Environment.NewLine + "已停止升级", log.Text.TrimEnd());
                     Assert.Contains(" 1024*4  Sending Rule 1", log.Text);
-                    Get<Button>(form, "OnConnect").PerformClick();
+                    Get<Button>(form, "btnConnect").PerformClick();
                     device.Kill();
                 }
             });
@@ -58,8 +58,8 @@ namespace IAPTool.Tests {
         /// <summary>Picks the firmware, the sample unless another is given, and presses Flash, as the user does once connected.</summary>
         private static void Flash(Form1 form, string firmware = null) {
             Get<TextBox>(form, "textBoxFilePath").Text = firmware ?? HexFileLoaderTests.Sample;
-            Get<Button>(form, "btnRefresh").PerformClick();
-            Assert.False(Get<Button>(form, "btnRefresh").Enabled);
+            Get<Button>(form, "btnFlash").PerformClick();
+            Assert.False(Get<Button>(form, "btnFlash").Enabled);
         }
     }
 }

@@ -13,20 +13,20 @@ namespace IAPTool.Tests {
         [Fact]
         public void OpensInTheUserLanguageWithPortsBaudRateAndDeviceTypes() {
             WithWindow("zh-CN", form => {
-                Assert.Equal("连接", Get<Button>(form, "OnConnect").Text);
-                Assert.Contains(Port, Get<ComboBox>(form, "Com_Bf").Items.Cast<string>());
-                Assert.Equal("115200", Get<ComboBox>(form, "Commd_Domain").Text);
+                Assert.Equal("连接", Get<Button>(form, "btnConnect").Text);
+                Assert.Contains(Port, Get<ComboBox>(form, "comboBoxPort").Items.Cast<string>());
+                Assert.Equal("115200", Get<ComboBox>(form, "comboBoxBaudRate").Text);
                 Assert.Equal(new[] { "Model28066", "Model28069" }, Get<ComboBox>(form, "DevicesType").Items.Cast<string>());
             });
-            WithWindow("en-US", form => Assert.Equal("Connect", Get<Button>(form, "OnConnect").Text));
+            WithWindow("en-US", form => Assert.Equal("Connect", Get<Button>(form, "btnConnect").Text));
         }
 
         [Fact]
         public void RefreshRefillsThePortList() {
             WithWindow("zh-CN", form => {
-                ComboBox ports = Get<ComboBox>(form, "Com_Bf");
+                ComboBox ports = Get<ComboBox>(form, "comboBoxPort");
                 ports.Items.Clear();
-                Get<Button>(form, "Btn41Pwd").PerformClick();
+                Get<Button>(form, "btnRefreshPorts").PerformClick();
                 Assert.Equal(SerialPort.GetPortNames().OrderBy(name => name), ports.Items.Cast<string>().OrderBy(name => name));
                 Assert.Equal(0, ports.SelectedIndex);
             });
@@ -35,16 +35,16 @@ namespace IAPTool.Tests {
         [Fact]
         public void APortThatCannotOpenShowsTheMessageAndLeavesTheButton() {
             WithWindow("zh-CN", form => {
-                ComboBox ports = Get<ComboBox>(form, "Com_Bf");
+                ComboBox ports = Get<ComboBox>(form, "comboBoxPort");
                 ports.SelectedIndex = ports.Items.Add("/dev/ttyUSB9");
                 string message = null;
                 WhenDialogOpens(dialog => {
                     message = Get<Label>(dialog, "label1").Text;
                     dialog.Close();
                 });
-                Get<Button>(form, "OnConnect").PerformClick();
+                Get<Button>(form, "btnConnect").PerformClick();
                 Assert.Equal("打开串口失败", message);
-                Assert.Equal("连接", Get<Button>(form, "OnConnect").Text);
+                Assert.Equal("连接", Get<Button>(form, "btnConnect").Text);
                 Assert.True(ports.Enabled);
             });
         }
@@ -70,7 +70,7 @@ namespace IAPTool.Tests {
         [Fact]
         public void TheDeviceIdTakesDigitsOnlyAndIsPaddedToThree() {
             WithWindow("zh-CN", form => {
-                TextBox id = Get<TextBox>(form, "tb_Domain");
+                TextBox id = Get<TextBox>(form, "textBoxDeviceId");
                 foreach (char key in "7a-\b") {
                     KeyPressEventArgs press = new KeyPressEventArgs(key);
                     Raise(id, "OnKeyPress", press);
@@ -81,29 +81,29 @@ namespace IAPTool.Tests {
                 Assert.Equal("007", id.Text);
                 // Three digits past one byte are refused when Flash is pressed, and no run starts.
                 id.Text = "300";
-                Get<Button>(form, "OnConnect").PerformClick();
+                Get<Button>(form, "btnConnect").PerformClick();
                 Get<TextBox>(form, "textBoxFilePath").Text = HexFileLoaderTests.Sample;
-                Get<Button>(form, "btnRefresh").PerformClick();
+                Get<Button>(form, "btnFlash").PerformClick();
                 Assert.Equal("设备ID错误 (0-255)", Get<TextBox>(form, "txtBoxInfo").Text.Trim());
-                Assert.True(Get<Button>(form, "btnRefresh").Enabled);
-                Get<Button>(form, "OnConnect").PerformClick();
+                Assert.True(Get<Button>(form, "btnFlash").Enabled);
+                Get<Button>(form, "btnConnect").PerformClick();
             });
         }
 
         [Fact]
         public void TheLanguageMenuSwitchesEveryCaptionBothWaysAndConnectStillWorks() {
             WithWindow("zh-CN", form => {
-                Button connect = Get<Button>(form, "OnConnect");
+                Button connect = Get<Button>(form, "btnConnect");
                 Get<ToolStripMenuItem>(form, "English1").PerformClick();
                 Assert.Equal(new[] { "Language", "Connect", "Device", "Firmware", "Flash" },
-                    new[] { Get<ToolStripMenuItem>(form, "菜单ToolStripMenuItem").Text, connect.Text, Get<Label>(form, "label2").Text, Get<Label>(form, "label1").Text, Get<Button>(form, "btnRefresh").Text });
+                    new[] { Get<ToolStripMenuItem>(form, "菜单ToolStripMenuItem").Text, connect.Text, Get<Label>(form, "label2").Text, Get<Label>(form, "label1").Text, Get<Button>(form, "btnFlash").Text });
                 Assert.Equal("IAPTool firmware update", form.Text);
                 connect.PerformClick();
                 Assert.Equal("Disconnect", connect.Text);
                 Get<ToolStripMenuItem>(form, "simple1").PerformClick();
                 Assert.Equal(new[] { "语言", "断开", "设备类型", "固件", "烧录" },
-                    new[] { Get<ToolStripMenuItem>(form, "菜单ToolStripMenuItem").Text, connect.Text, Get<Label>(form, "label2").Text, Get<Label>(form, "label1").Text, Get<Button>(form, "btnRefresh").Text });
-                Assert.True(Get<Button>(form, "btnRefresh").Enabled);
+                    new[] { Get<ToolStripMenuItem>(form, "菜单ToolStripMenuItem").Text, connect.Text, Get<Label>(form, "label2").Text, Get<Label>(form, "label1").Text, Get<Button>(form, "btnFlash").Text });
+                Assert.True(Get<Button>(form, "btnFlash").Enabled);
                 connect.PerformClick();
                 Assert.Equal("连接", connect.Text);
             });
