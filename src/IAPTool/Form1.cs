@@ -145,8 +145,7 @@ namespace IAPTool {
                 ArrayList arrayList = iniFile.GetSectionNames();//读取配置文件中的所有段
                 if (arrayList.Count > 0) {
                     try {
-                        foreach (object obj in arrayList) {
-                            string text = (string)obj;
+                        foreach (string text in arrayList) {
                             // Values read with base 16 are hexadecimal text, for example "1A"
                             // gives 26. Fields parsed with int.Parse or byte.Parse are decimal.
                             spec.SectorCount = Convert.ToInt32(iniFile.ReadValue(text, @"SectorNum"), 16);

@@ -58,10 +58,9 @@ namespace Localization {
 		private static void ApplyResourcesToMenuItem( ToolStripMenuItem menuItem, ComponentResourceManager resources ) {
 			if( menuItem != null ) {
 				resources.ApplyResources( menuItem, menuItem.Name );
-				ToolStripMenuItem item = menuItem;
 
-				if( item.DropDownItems.Count > 0 ) {
-					foreach( ToolStripItem subItem in item.DropDownItems ) {
+				if( menuItem.DropDownItems.Count > 0 ) {
+					foreach( ToolStripItem subItem in menuItem.DropDownItems ) {
 						ApplyResourcesToMenuItem( subItem as ToolStripMenuItem, resources );
 					}
 				}
