@@ -84,7 +84,7 @@ namespace IAPTool {
 
         //--------------------------------------------------
         // 主窗体加载事件
-        private void Form1_Load(object a, EventArgs b) {
+        private void Form1_Load(object sender, EventArgs e) {
             // Static handle to this form, set once it has been shown.
             MainForm = this;//全局类指向窗口自己
             progressText = "";
@@ -114,9 +114,9 @@ namespace IAPTool {
         }
 
         // 读配置文件
-        private void LoadConfig(string a) {
+        private void LoadConfig(string fileName) {
             #region 代码块：LoadConfigData
-            IniFile iniFile = new IniFile(a);
+            IniFile iniFile = new IniFile(fileName);
             if (iniFile.FileExists()) {
                 // Factory stores the last chosen file path, and the dialog opens in that file's
                 // folder. If the folder no longer exists, the startup folder is used.
@@ -137,8 +137,8 @@ namespace IAPTool {
             #endregion
         }
 
-        private void LoadProtocolConfig(string a) {
-            IniFile iniFile = new IniFile(a);
+        private void LoadProtocolConfig(string fileName) {
+            IniFile iniFile = new IniFile(fileName);
             CipherSpec spec = default(CipherSpec);
             Dictionary<string, CipherSpec> dictionary = new Dictionary<string, CipherSpec>();
             if (iniFile.FileExists()) {
@@ -174,7 +174,7 @@ namespace IAPTool {
         }
         #region 代码块：定时记录相关
         // 超时定时器事件
-        private void timeoutTimer_Elapsed(object a, ElapsedEventArgs b) {
+        private void timeoutTimer_Elapsed(object sender, ElapsedEventArgs e) {
             session.OnTimeout();
             // A finished or failed session is detected here as well as in timer1_Tick. That covers
             // the case where the final state comes from a timeout rather than a response.
@@ -202,15 +202,15 @@ namespace IAPTool {
         #endregion
         #region 代码块：输入框相关
         // HEX输入框，数据有效性过滤。输入：0~9和删除键，不接受其他值
-        private void textBoxDeviceId_KeyPress(object a, KeyPressEventArgs b) {
-            if (b.KeyChar < '0' || b.KeyChar > '9') {
-                if (b.KeyChar != (char)Keys.Back) {
-                    b.Handled = true;
+        private void textBoxDeviceId_KeyPress(object sender, KeyPressEventArgs e) {
+            if (e.KeyChar < '0' || e.KeyChar > '9') {
+                if (e.KeyChar != (char)Keys.Back) {
+                    e.Handled = true;
                 }
             }
         }
 
-        private void textBoxDeviceId_Leave(object a, EventArgs b) {
+        private void textBoxDeviceId_Leave(object sender, EventArgs e) {
             // Pads the ID to at least three digits, for example "7" becomes "007". The key filter
             // only lets digits and Backspace in.
             textBoxDeviceId.Text = textBoxDeviceId.Text.PadLeft(3, '0');
@@ -220,14 +220,14 @@ namespace IAPTool {
 
         #region 代码块：按钮事件
         // 刷新串口列表
-        private void btnRefreshPorts_Click(object a, EventArgs b) {
+        private void btnRefreshPorts_Click(object sender, EventArgs e) {
             comboBoxPort.Items.Clear();
             comboBoxPort.Items.AddRange(serialHelper.GetAvailablePorts());
             comboBoxPort.SelectedIndex = 0;
         }
 
         // 按下连接/断开连接按钮
-        private void btnConnect_Click(object a, EventArgs b) {
+        private void btnConnect_Click(object sender, EventArgs e) {
             // The connection state is read from the button's caption, so the caption must match
             // the current language's "OnConnect" string exactly.
             if (btnConnect.Text == LocalizationHelper.Translate("OnConnect", null)) {
@@ -253,7 +253,7 @@ namespace IAPTool {
         #endregion
         #region 代码块：文件选择相关
         // 按下选取按钮
-        private void btnFilePath_Click(object a, EventArgs b) {
+        private void btnFilePath_Click(object sender, EventArgs e) {
             if (openFileDialog1.ShowDialog() == DialogResult.OK) {
                 IniFile iniFile = new IniFile(Application.StartupPath + @"\config.ini");
                 textBoxFilePath.Text = openFileDialog1.FileName;
@@ -266,7 +266,7 @@ namespace IAPTool {
         #endregion
 
         #region 代码块：刷新命令
-        private void btnFlash_Click(object a, EventArgs b) {
+        private void btnFlash_Click(object sender, EventArgs e) {
             deviceType = DevicesType.Text;
             portName = comboBoxPort.Text;
             deviceId = int.Parse(textBoxDeviceId.Text);
@@ -345,7 +345,7 @@ namespace IAPTool {
             timeoutTimer.Stop();
         }
 
-        private void timer1_Tick(object a, EventArgs b) {
+        private void timer1_Tick(object sender, EventArgs e) {
             UpdateProgress();
             if (session.GetStage() == Command.enm_Finish ||
                 session.GetStage() == Command.enm_Fail) {
@@ -360,7 +360,7 @@ namespace IAPTool {
         /// Raised on a serial-port worker thread. Only complete packets returned by ReadPacket are
         /// handled, and only while timer1 is enabled, that is, while a flashing run is active.
         /// </summary>
-        private void serialPort1_DataReceived(object a, SerialDataReceivedEventArgs b) {//接收到数据
+        private void serialPort1_DataReceived(object sender, SerialDataReceivedEventArgs e) {//接收到数据
 
             byte[] array = serialHelper.ReadPacket(serialPort1);
             if (array != null && timer1.Enabled) {
@@ -412,7 +412,7 @@ namespace IAPTool {
             lastPacketIndex = session.GetCurrentPacketIndex();
         }
 
-        private void tmiStop_Click(object a, EventArgs b) {
+        private void tmiStop_Click(object sender, EventArgs e) {
             StopTimers();
             EnableControls();
             if (progressText != "") {
@@ -431,18 +431,18 @@ namespace IAPTool {
         }
         #endregion
 
-        private void Form1_Closing(object a, FormClosingEventArgs b) {
+        private void Form1_Closing(object sender, FormClosingEventArgs e) {
             // Ends the whole process, including the serial and timer threads, rather than just
             // closing the form.
             Environment.Exit(0);
         }
 
-        private void English1_Click(object a, EventArgs b) {
+        private void English1_Click(object sender, EventArgs e) {
             LocalizationHelper.SetLanguage(EnmLanguage.En);
             LocalizationHelper.ApplyResources(this, typeof(Form1));
         }
 
-        private void simple1_Click(object a, EventArgs b) {
+        private void simple1_Click(object sender, EventArgs e) {
             LocalizationHelper.SetLanguage(EnmLanguage.zh_CN);
             LocalizationHelper.ApplyResources(this, typeof(Form1));
         }
@@ -451,7 +451,7 @@ namespace IAPTool {
         /// Switching language reapplies resources and can reset the caption to "connect" while the
         /// port is open. This restores the "disconnect" caption and keeps flashing available.
         /// </summary>
-        private void btnConnect_TextChanged(object a, EventArgs b) {
+        private void btnConnect_TextChanged(object sender, EventArgs e) {
             if (portOpened) {
                 if (btnConnect.Text == LocalizationHelper.Translate("OnConnect", null)) {
                     btnConnect.Text = LocalizationHelper.Translate("DisOnConnect", null);
@@ -466,7 +466,7 @@ namespace IAPTool {
             return Thread.CurrentThread.CurrentCulture.Name == "zh-CN";
         }
 
-        private void label2_Click(object a, EventArgs b) {
+        private void label2_Click(object sender, EventArgs e) {
             int selectedIndex = DevicesType.SelectedIndex;
             // Reloads ProtocolConfig.ini on demand so edited settings apply without a restart. The
             // previous selection index is put back afterwards.
@@ -478,7 +478,7 @@ namespace IAPTool {
             DevicesType.SelectedIndex = selectedIndex;
         }
 
-        private void textBoxFilePath_MouseHover(object a, EventArgs b) {
+        private void textBoxFilePath_MouseHover(object sender, EventArgs e) {
             toolTip1.SetToolTip(textBoxFilePath, textBoxFilePath.Text);
         }
 
@@ -503,14 +503,14 @@ namespace IAPTool {
         }
 
         //--------------------------------------通用方法---------------------------------------
-        private void AppendInfoText(string a) {
+        private void AppendInfoText(string text) {
             if (txtBoxInfo.InvokeRequired) {
                 // Called from worker threads through SetInfoText, so it re-enters itself on the UI
                 // thread.
-                txtBoxInfo.Invoke(SetInfoText, new object[] { a });
+                txtBoxInfo.Invoke(SetInfoText, new object[] { text });
                 return;
             }
-            txtBoxInfo.Text += a;
+            txtBoxInfo.Text += text;
         }
 
         private DialogResult AskUser() {
